@@ -506,7 +506,7 @@ public class EnemyController : MonoBehaviour
         }
         else if (typeEnemy == TypeEnemy.Enemy_Ghost_Ham)
         {
-
+            EnemyGhost_Die();
         }
 
     }

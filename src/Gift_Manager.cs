@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ValneRix.Tools;
+using DorleNoGame.Tools;
 
 public class Gift_Manager : MonoBehaviour
 {

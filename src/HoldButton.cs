@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// On-screen button that is held: onDown and onUp on NGUI's press and release, and onPressed
+/// every frame while it is held.
+/// </summary>
+public class HoldButton : MonoBehaviour
+{
+	public UnityEvent onDown = new UnityEvent();
+	public UnityEvent onUp = new UnityEvent();
+	public UnityEvent onPressed = new UnityEvent();
+
+	private bool isPressed;
+
+	void OnPress(bool pressed)
+	{
+		isPressed = pressed;
+		if(pressed)
+		{
+			onDown.Invoke();
+		}
+		else
+		{
+			onUp.Invoke();
+		}
+	}
+
+	void Update()
+	{
+		if(isPressed)
+		{
+			onPressed.Invoke();
+		}
+	}
+}
