@@ -8,10 +8,17 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
-		Scenes.Register(args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "level.txt"));
-		Engine.LoadScene("Home");
+		Start(args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "level.txt"));
 		string line;
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
 			Commands.Run(line);
+	}
+
+	/// <summary>Registers the scenes with the level map, loads Home and runs its first frame.</summary>
+	public static void Start(string mapPath)
+	{
+		Scenes.Register(mapPath);
+		Engine.LoadScene("Home");
+		Engine.Frame();
 	}
 }

@@ -47,9 +47,11 @@ public abstract class Harness : IDisposable
 			path = Path.GetTempFileName();
 			File.WriteAllLines(path, map);
 		}
-		Scenes.Register(path);
-		Engine.LoadScene("Home");
+		Program.Start(path);
 	}
+
+	/// <summary>All that was printed since the test began.</summary>
+	protected string Printed { get { return output.ToString(); } }
 
 	/// <summary>Runs the commands and returns what was printed meanwhile.</summary>
 	protected string Run(params string[] commands)

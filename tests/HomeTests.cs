@@ -7,8 +7,7 @@ public class HomeTests : Harness
 	public void HomeOpensWithMusicAndSetsMaxLevel()
 	{
 		Start();
-		string printed = Run("wait 0.1");
-		Assert.Contains("play Sounds/home_bg (loop)", printed);
+		Assert.Contains("play Sounds/home_bg (loop)", Printed);
 		Assert.Equal(1, Pref("MaxLevelGame"));
 	}
 
@@ -17,7 +16,7 @@ public class HomeTests : Harness
 	{
 		PlayerPrefs.SetInt("MusicValue", 1);
 		Start();
-		Assert.DoesNotContain("play Sounds/home_bg", Run("wait 0.1"));
+		Assert.DoesNotContain("play Sounds/home_bg", Printed);
 	}
 
 	[Fact]
