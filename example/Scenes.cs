@@ -328,7 +328,13 @@ public static class Scenes
 				else if (c == 'Q') Brick("BrickCoinHoa", mapObj, x, y, TypeBrickCoin.brick_coin_hoa, 0, "brick_item");
 				else if (c == 'S') Brick("BrickSao", mapObj, x, y, TypeBrickCoin.brick_sao, 0, "brick_item");
 				else if ("etjwnmsrug".IndexOf(c) >= 0) Enemy(mapObj, (TypeEnemy)"etjwnmsrug".IndexOf(c), x, y);
-				else if (c == 'h') Box("EnemyHoa", mapObj, x, y, 0.8f, 0.8f, true, "HoaAnThit").AddComponent<EnemyHoaController>().gameObject.AddComponent<tk2dSpriteAnimator>().gameObject.layer = EnemyLayer;
+				else if (c == 'h')
+				{
+					GameObject flower = Box("EnemyHoa", mapObj, x, y, 0.8f, 0.8f, true, "HoaAnThit");
+					flower.layer = EnemyLayer;
+					flower.AddComponent<tk2dSpriteAnimator>();
+					flower.AddComponent<EnemyHoaController>();
+				}
 				else if (c == '^') Box("Trap", mapObj, x, y - 0.25f, 0.8f, 0.5f, true, "Bay");
 				else if (c == 'F')
 				{
