@@ -13,25 +13,22 @@ public class tk2dSprite : MonoBehaviour
 	}
 }
 
+// Keeps the clip it is on; with nothing rendered there are no frames to play or reset.
 public class tk2dSpriteAnimator : MonoBehaviour
 {
 	public string clipName = "";
-	public bool playing;
 
 	public void Play(string name)
 	{
 		clipName = name;
-		playing = true;
 	}
 
 	public void Play()
 	{
-		playing = true;
 	}
 
 	public void StopAndResetFrame()
 	{
-		playing = false;
 	}
 }
 
