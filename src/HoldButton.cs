@@ -3,7 +3,7 @@ using UnityEngine.Events;
 
 /// <summary>
 /// On-screen button that is held: onDown and onUp on NGUI's press and release, and onPressed
-/// every frame while it is held.
+/// every frame while it is held. Hidden while held, it lets go as a release does.
 /// </summary>
 public class HoldButton : MonoBehaviour
 {
@@ -23,6 +23,14 @@ public class HoldButton : MonoBehaviour
 		else
 		{
 			onUp.Invoke();
+		}
+	}
+
+	void OnDisable()
+	{
+		if(isPressed)
+		{
+			OnPress(false);
 		}
 	}
 

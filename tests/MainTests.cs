@@ -70,6 +70,21 @@ public class MainTests : Harness
 		Assert.True(Top(2.5f) - ground > top - ground + 0.1f);
 	}
 
+	[Fact]
+	public void HoldButtonHiddenWhileHeldLetsGo()
+	{
+		Start(Flat);
+		Play(1);
+		Run("press Right", "wait 0.3");
+		float x = Player.position.x;
+		Run("wait 0.3");
+		Assert.True(Player.position.x > x);
+		Run("click Pause", "click PauseResume", "wait 0.1");
+		x = Player.position.x;
+		Run("wait 1");
+		Assert.Equal(x, Player.position.x);
+	}
+
 	float Top(float seconds)
 	{
 		float top = Player.position.y;

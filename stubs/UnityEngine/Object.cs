@@ -130,15 +130,20 @@ namespace UnityEngine
 			if (activeSelf_ == value) return;
 			bool wasActive = activeInHierarchy;
 			activeSelf_ = value;
-			if (wasActive && !activeInHierarchy) StopTree();
+			if (wasActive && !activeInHierarchy) StopTree(true);
 			else if (!wasActive && activeInHierarchy && !Engine.building) AwakeTree();
 		}
 
-		void StopTree()
+		// Deactivating (not destroying) also sends OnDisable.
+		void StopTree(bool disable = false)
 		{
 			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour mb) mb.StopAllCoroutines();
-			foreach (Transform child in transform.children.ToArray()) child.gameObject.StopTree();
+				if (c is MonoBehaviour mb)
+				{
+					mb.StopAllCoroutines();
+					if (disable && mb.awoken && mb.enabled) mb.Send("OnDisable");
+				}
+			foreach (Transform child in transform.children.ToArray()) child.gameObject.StopTree(disable);
 		}
 
 		internal void AwakeTree()
