@@ -18,6 +18,8 @@ public class MainButton : MonoBehaviour
 	public void Btn_Reset(tk2dButton button_)
 	{
 		TCore.SoundManager.PlayClickButton();
+		GameContex.isSupperMario = false;
+		GameContex.isShield = false;
 		Application.LoadLevel("Main");
 	}
 

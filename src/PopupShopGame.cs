@@ -82,7 +82,7 @@ public class PopupShopGame : MonoBehaviour
 		TCore.SoundManager.PlayClickButton();
 		gameObject.SetActive (false);
 		// Refreshes the select popup so its item counts show the purchases just made.
-		SelectLevelScene.Instance.popupSelectLevel.GetComponent<PopupSelect> ().Set_ShowPopup ();
+		SelectLevelScene.Instance.popupSelectLevel.GetComponent<PopupSelect> ().Set_ShowItemButton ();
 	}
 
 	public void Btn_Buy_AoChoang()

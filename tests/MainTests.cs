@@ -47,6 +47,8 @@ public class MainTests : Harness
 		Assert.Equal(1, Pref("Total_AoChoang_InShop"));
 		Assert.Equal((0, 0), (Pref("Num_Khien_Select"), Pref("Total_Khien_InShop")));
 		Assert.True(GameContex.isShield);
+		Run("click Reset", "wait 0.1");
+		Assert.False(GameContex.isShield || GameContex.isSupperMario);
 	}
 
 	[Fact]

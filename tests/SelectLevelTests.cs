@@ -51,6 +51,15 @@ public class SelectLevelTests : Harness
 	}
 
 	[Fact]
+	public void LeavingTheShopLightsNoStaleStars()
+	{
+		Open(("MaxLevelGame", 3), ("NumStarInLevel1", 2));
+		Run("click Level1", "click SelectExit", "click Shop", "click ShopExit", "click Level2");
+		Assert.Equal("Level 2", LabelText("SelectLevelLabel"));
+		Assert.Null(Find("SelectStar1"));
+	}
+
+	[Fact]
 	public void PowerUpsRiseToStockAndCap()
 	{
 		Open(("Total_AoChoang_InShop", 2), ("Total_Dan_InShop", 5));
