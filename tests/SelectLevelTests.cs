@@ -127,7 +127,9 @@ public class SelectLevelTests : Harness
 	public void OfflineGreysOutVideoAndPacks()
 	{
 		Open();
-		Run("offline", "click Shop", "wait 0.1");
+		Run("click Shop", "wait 0.1", "offline", "click WatchVideoAds", "wait 0.5");
+		Assert.Equal(0, Pref("Total_Coin_InGame"));
+		Run("click ShopExit", "click Shop", "wait 0.1");
 		Assert.Equal("bg_item_shop_2_hide", SpriteName("VideoBg"));
 		Assert.Equal("coin_shop_2_hide", SpriteName("Pack5CoinIcon"));
 		Assert.Equal("0000", LabelText("Pack2Coins"));

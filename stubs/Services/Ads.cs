@@ -1,5 +1,6 @@
 // Stand-in for the AdMob and Unity Ads services: there is no ad network here, so an interstitial
-// is only printed and a rewarded video counts as watched to its end. See README.md.
+// is only printed and a rewarded video counts as watched to its end, unless the network is off:
+// then it cannot load and no callback comes. See README.md.
 using System;
 using UnityEngine;
 
@@ -19,6 +20,11 @@ namespace DorleNoGame.Tools
 
 		internal static void RewardVideo(string network)
 		{
+			if (Application.internetReachability == NetworkReachability.NotReachable)
+			{
+				Console.WriteLine("[ad] " + network + " video could not load: offline (stand-in)");
+				return;
+			}
 			Console.WriteLine("[ad] " + network + " video watched to its end (stand-in)");
 			PopupShopGame shop = FindObjectOfType<PopupShopGame>();
 			Gift_Manager gift = FindObjectOfType<Gift_Manager>();
