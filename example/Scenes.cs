@@ -422,7 +422,7 @@ public static class Scenes
 		enemy.AddComponent<CharacterController2D>().platformMask = GroundMask;
 		EnemyController controller = enemy.AddComponent<EnemyController>();
 		controller.typeEnemy = type;
-		controller.enemyCanDoiHuong = type != TypeEnemy.Enemy4 && type != TypeEnemy.Enemy_NguoiTuyet;
+		controller.enemyCanDoiHuong = type != TypeEnemy.Enemy3 && type != TypeEnemy.Enemy4 && type != TypeEnemy.Enemy_NguoiTuyet;
 		controller.groundMask = GroundMask;
 		controller.groundMaskBrick = GroundMask;
 		controller.posEnemy3FlyMax = 4;
