@@ -22,12 +22,6 @@ namespace PathologicalGames
 			PoolManager.Pools[poolName] = this;
 		}
 
-		void OnDestroy()
-		{
-			if (PoolManager.Pools.TryGetValue(poolName, out Pool pool) && pool == this)
-				PoolManager.Pools.Remove(poolName);
-		}
-
 		public Transform Spawn(string prefabName, Vector3 position, Quaternion rotation)
 		{
 			Transform instance = despawned.Find(t => t.name == prefabName);

@@ -21,9 +21,6 @@ namespace UnityEngine
 		}
 
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return o != null; }
-		public override bool Equals(object other) { return ReferenceEquals(this, other); }
-		public override int GetHashCode() { return base.GetHashCode(); }
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
@@ -121,7 +118,6 @@ namespace UnityEngine
 			Engine.objects.Add(this);
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelf_; } internal set { activeSelf_ = value; } }
 		public bool activeInHierarchy { get { return activeSelf_ && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
@@ -159,8 +155,6 @@ namespace UnityEngine
 			if (destroyed) return;
 			foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyTree();
 			StopTree();
-			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour mb && mb.awoken) mb.Send("OnDestroy");
 			destroyed = true;
 			foreach (Component c in components) c.destroyed = true;
 			if (transform.parent != null) transform.parent.children.Remove(transform);
@@ -191,8 +185,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
-
 		public void SendMessage(string methodName, object value)
 		{
 			foreach (Component c in components.ToArray())
@@ -204,8 +196,8 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public new string name { get { return gameObject.name; } set { gameObject.name = value; } }
+		public string tag { get { return gameObject.tag; } }
+		public new string name { get { return gameObject.name; } }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
 		public bool CompareTag(string value) { return gameObject.tag == value; }
 	}
@@ -246,7 +238,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { return parent_ == null ? this : parent_.root; } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public void Translate(Vector3 translation) { position = position + translation; }
 	}
