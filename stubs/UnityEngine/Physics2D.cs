@@ -18,16 +18,14 @@ namespace UnityEngine
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size = Vector2.one;
-		public Vector2 offset;
 
 		internal override void Bounds(out Vector2 min, out Vector2 max)
 		{
 			Vector3 s = WorldScale;
 			Vector3 p = transform.position;
-			float cx = p.x + offset.x * s.x, cy = p.y + offset.y * s.y;
 			float hx = Math.Abs(size.x * s.x) / 2, hy = Math.Abs(size.y * s.y) / 2;
-			min = new Vector2(cx - hx, cy - hy);
-			max = new Vector2(cx + hx, cy + hy);
+			min = new Vector2(p.x - hx, p.y - hy);
+			max = new Vector2(p.x + hx, p.y + hy);
 		}
 
 		internal override bool Cast(Vector2 a, Vector2 b, out float t, out Vector2 normal)
@@ -129,7 +127,6 @@ namespace UnityEngine
 	{
 		public Collider2D collider;
 		public Vector2 normal;
-		public Vector2 point;
 		internal float fraction;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
@@ -162,7 +159,7 @@ namespace UnityEngine
 			var hits = new List<RaycastHit2D>();
 			foreach (Collider2D col in Colliders(layerMask))
 				if (col.Cast(start, end, out float t, out Vector2 normal))
-					hits.Add(new RaycastHit2D { collider = col, normal = normal, fraction = t, point = start + (end - start) * t });
+					hits.Add(new RaycastHit2D { collider = col, normal = normal, fraction = t });
 			hits.Sort((x, y) => x.fraction.CompareTo(y.fraction));
 			return hits.ToArray();
 		}
