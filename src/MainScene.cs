@@ -101,10 +101,6 @@ public class MainScene : MonoBehaviour
 	public void ChangeNumBulletPlayer(int numBullet)
 	{
 		GameContex.numBullet += numBullet;
-		if(GameContex.numBullet < 0)
-		{
-			GameContex.numBullet = 0;
-		}
 		lNumBullet.text = string.Empty + GameContex.numBullet;
 		btn_PlayerShoot.gameObject.SetActive(GameContex.numBullet > 0);
 	}

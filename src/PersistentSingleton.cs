@@ -3,7 +3,7 @@ using UnityEngine;
 namespace DorleNoGame.Tools
 {
 	/// <summary>
-	/// Returns the T in the scene, or makes a GameObject with a T that is kept across scene loads.
+	/// Makes, on first use, a GameObject with a T that is kept across scene loads, and returns that T.
 	/// </summary>
 	public class PersistentSingleton<T> : MonoBehaviour where T : Component, new()
 	{
@@ -12,10 +12,6 @@ namespace DorleNoGame.Tools
 		{
 			get
 			{
-				if(_instance == null)
-				{
-					_instance = GameObject.FindObjectOfType<T>();
-				}
 				if(_instance == null)
 				{
 					GameObject obj = new GameObject(typeof(T).Name);

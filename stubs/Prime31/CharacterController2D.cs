@@ -31,7 +31,6 @@ namespace Prime31
 				isGrounded = deltaMovement.y < 0 && dy != deltaMovement.y;
 				transform.position = transform.position + new Vector3(0, dy, 0);
 			}
-			ignoreOneWayPlatformsThisFrame = false;
 			if (Time.deltaTime > 0)
 				velocity = (transform.position - start) / Time.deltaTime;
 		}
