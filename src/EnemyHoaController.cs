@@ -172,9 +172,7 @@ public class EnemyHoaController : MonoBehaviour
 			transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y - posAddMove, 0);
 			if(transform.localPosition.y <= posDown)
 			{
-				// Also stops Start_Die, so if the plant sinks back to posDown before 0.8 s it is
-				// never deactivated.
-				StopAllCoroutines();
+				// Sinking stops at posDown; Start_Die still deactivates the plant at 0.8 s.
 				break;
 			}
 		}

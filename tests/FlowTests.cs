@@ -18,8 +18,10 @@ public class FlowTests : Harness
 		Assert.True(flower.position.y > 1.6f);
 		Run("wait 7");
 		Assert.Equal(1.5f, flower.position.y, 1);
-		Run("press Shoot", "release Shoot", "wait 2");
+		Run("press Shoot", "release Shoot", "wait 1");
 		Assert.Equal("hoa_die", Find("EnemyHoa").GetComponent<tk2dSpriteAnimator>().clipName);
+		Run("wait 1.5");
+		Assert.Null(Find("EnemyHoa"));
 		Assert.False(Controller.playerDie);
 	}
 
@@ -32,7 +34,7 @@ public class FlowTests : Harness
 		Play(1, ("Num_Khien_Select", 1), ("Total_Khien_InShop", 1));
 		Run(shield ? "click UseKhien" : "wait 0.1", "press Right", "wait 2");
 		Assert.Equal(!shield, Controller.playerDie);
-		Assert.Equal(!shield, Find("EnemyHoa").GetComponent<BoxCollider2D>().enabled);
+		Assert.Equal(shield, Find("EnemyHoa") == null);
 	}
 
 	[Fact]
