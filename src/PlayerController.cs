@@ -946,9 +946,12 @@ public class PlayerController : MonoBehaviour
 			}
 
 			public void Btn_PlayerShootUp(){
+						// The bullet count drops on release, not when the shot spawns, and only
+						// when the press spawned one.
+						if(isShoot){
+							MainScene.Instance.ChangeNumBulletPlayer(-1);
+						}
 						isShoot = false;
-						// The bullet count drops on release, not when the shot spawns.
-						MainScene.Instance.ChangeNumBulletPlayer(-1);
 			}
 
 			IEnumerator ReadyShootAgain(){

@@ -24,11 +24,13 @@ public class PlayTests : Harness
 		Assert.Equal("2", LabelText("BulletLabel"));
 		Run("release Shoot", "press Shoot", "release Shoot");
 		Assert.Equal(1, Active("Bullet_Player"));
-		Assert.Equal(0, GameContex.numBullet);
-		Assert.Null(Find("Shoot"));
+		Assert.Equal(1, GameContex.numBullet);
 		Run("wait 1.5");
 		Assert.False(Alive("Enemy"));
 		Assert.Equal(0, Active("Bullet_Player"));
+		Run("press Shoot", "release Shoot");
+		Assert.Equal(0, GameContex.numBullet);
+		Assert.Null(Find("Shoot"));
 	}
 
 	[Fact]
