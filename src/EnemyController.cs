@@ -221,9 +221,8 @@ public class EnemyController : MonoBehaviour
                 if (typeEnemy != TypeEnemy.Enemy_Nhim)
                 {
                     edgeColliderChildIns.enabled = false;
-                    edgeColliderIns.enabled = false;
-
                 }
+                edgeColliderIns.enabled = false;
             }
             else
             {

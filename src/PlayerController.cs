@@ -210,7 +210,9 @@ public class PlayerController : MonoBehaviour
 			col.gameObject.SetActive(false);
 			transformGamObjCache.localPosition = new Vector3(transformGamObjCache.localPosition.x,transformGamObjCache.localPosition.y + 0.05f,0);
 			// The star animation ends after 12 s, but isShield stays true for 0.5 s more
-			// (ShieldStar_ToFalse).
+			// (ShieldStar_ToFalse). A new shield restarts both timers.
+			StopCoroutine("RemoveShieldStar");
+			StopCoroutine("ShieldStar_ToFalse");
 			StartCoroutine("RemoveShieldStar");
 
 			// Effect Up Item
