@@ -227,7 +227,7 @@ public class Brick_Item_Controller : MonoBehaviour
 	void Instance_Nam_Phongto()
 	{
 		// Gift items rise 0.26 instead of 0.51, a shorter rise than items from ordinary bricks.
-		GameObject nam = (GameObject)Instantiate(nam_PhongtoObj, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject nam = Instantiate(nam_PhongtoObj, Vector3.zero, Quaternion.identity) as GameObject;
 		Transform nam_Ins = nam.transform;
 		nam_Ins.localPosition = new Vector3(posX_InstanceItem, posY_BrickMax, 0);
 		nam_Ins.parent = MainScene.Instance.Ins_Obj_Parent.transform;
@@ -249,7 +249,7 @@ public class Brick_Item_Controller : MonoBehaviour
 
 	void Instance_Sao()
 	{
-		GameObject sao = (GameObject)Instantiate(sao_Obj, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject sao = Instantiate(sao_Obj, Vector3.zero, Quaternion.identity) as GameObject;
 		Transform sao_Ins = sao.transform;
 		sao_Ins.localPosition = new Vector3(posX_InstanceItem, posY_BrickMax, 0);
 		sao_Ins.parent = MainScene.Instance.Ins_Obj_Parent.transform;
@@ -261,7 +261,7 @@ public class Brick_Item_Controller : MonoBehaviour
 	}
 
 	void Instance_Hoa_Gift(){
-		GameObject hoa_giftt = (GameObject)Instantiate(hoa_gift_Obj, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject hoa_giftt = Instantiate(hoa_gift_Obj, Vector3.zero, Quaternion.identity) as GameObject;
 		Transform hoagift_Ins = hoa_giftt.transform;
 		hoagift_Ins.localPosition = new Vector3(posX_InstanceItem, posY_BrickMax, 0);
 		hoagift_Ins.parent = MainScene.Instance.Ins_Obj_Parent.transform;
@@ -269,7 +269,7 @@ public class Brick_Item_Controller : MonoBehaviour
 	}
 
 	void Instance_Coin_Gift(){
-		GameObject coin_giftt = (GameObject)Instantiate(coin_gift_Obj, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject coin_giftt = Instantiate(coin_gift_Obj, Vector3.zero, Quaternion.identity) as GameObject;
 		Transform coingift_Ins = coin_giftt.transform;
 		coingift_Ins.localPosition = new Vector3(posX_InstanceItem, posY_BrickMax, 0);
 		coingift_Ins.parent = MainScene.Instance.Ins_Obj_Parent.transform;

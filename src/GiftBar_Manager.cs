@@ -83,7 +83,7 @@ public class GiftBar_Manager : MonoBehaviour
 	void ShowDot()
 	{	
 		// Integer division; with 10 per dot, 37 run shows 3 lit dots.
-		numDotShow = (int)(lengthRunShowDot / CacheGame.GetLength_OneDot());
+		numDotShow = lengthRunShowDot / CacheGame.GetLength_OneDot();
 
 		lLengthRun.text = string.Empty + lengthRunShowDot + "/" + CacheGame.GetLength_GetGift();
 

@@ -616,7 +616,7 @@ public class PlayerController : MonoBehaviour
 					}
 					// The start point uses yBonusTop and the end point uses yBonus, both relative
 					// to world position. Only colliders on the enemy layer are returned.
-					RaycastHit2D[] hitLazer = Physics2D.LinecastAll(new Vector2(transformGamObjCache.position.x - xBonus,transformGamObjCache.position.y + yBonusTop),new Vector2(transformGamObjCache.position.x - xBonus,transformGamObjCache.position.y - yBonus),(int) MainScene.Instance.layerEnemy);
+					RaycastHit2D[] hitLazer = Physics2D.LinecastAll(new Vector2(transformGamObjCache.position.x - xBonus,transformGamObjCache.position.y + yBonusTop),new Vector2(transformGamObjCache.position.x - xBonus,transformGamObjCache.position.y - yBonus),MainScene.Instance.layerEnemy);
 					foreach(RaycastHit2D hit in hitLazer){
 							if(hit && hit.collider != null){
 									// posAfter holds the y from the previous physics step (set
@@ -756,7 +756,7 @@ public class PlayerController : MonoBehaviour
 					// Head probes run from 0.531 (centre) or 0.516 (sides) above the pivot down to
 					// 0.338, at x, x + 0.158 and x - 0.158. Only the head-trigger mask is tested,
 					// and only "Brick" reacts.
-					RaycastHit2D hit = Physics2D.Linecast(new Vector3(transformGamObjCache.position.x + bonusBlock,transformGamObjCache.position.y + yBonusLinecast),new Vector3(transformGamObjCache.position.x + bonusBlock,transformGamObjCache.position.y + 0.338f),(int) MainScene.Instance.mask_HeadTrigger);
+					RaycastHit2D hit = Physics2D.Linecast(new Vector3(transformGamObjCache.position.x + bonusBlock,transformGamObjCache.position.y + yBonusLinecast),new Vector3(transformGamObjCache.position.x + bonusBlock,transformGamObjCache.position.y + 0.338f),MainScene.Instance.mask_HeadTrigger);
 						if(hit.collider!=null && hit.collider.transform.gameObject.tag=="Brick"){
 							// Hitting a brick cancels any pending big jump.
 							isOkPressX2 = false;
