@@ -4,7 +4,6 @@ using System.Collections;
 public class ItemIns_Controller : MonoBehaviour
 {
 	float posY_Idle;
-	public ItemIns_Controller() {}
 
 	void Start()
 	{

@@ -184,8 +184,7 @@ public class PlayerController : MonoBehaviour
 			// End
 
 			// Effect
-			PathologicalGames.Pool pool = PathologicalGames.PoolManager.Pools["Pools"];
-			pool.Despawn(col.transform);
+			PathologicalGames.PoolManager.Pools["Pools"].Despawn(col.transform);
 			Transform effectIdle = PathologicalGames.PoolManager.Pools["Pools"].Spawn("effect_An_Bullet",Vector3.zero,Quaternion.identity);
 			effectIdle.localPosition = col.transform.localPosition + col.transform.parent.localPosition;
 			StartCoroutine("Despawn_EffectAnItem",effectIdle);
@@ -400,14 +399,12 @@ public class PlayerController : MonoBehaviour
 
 	private IEnumerator Despawn_EffectAnItem(Transform objDespawn){
 			yield return new WaitForSeconds(1.6f);
-			PathologicalGames.Pool pool = PathologicalGames.PoolManager.Pools["Pools"];
-			pool.Despawn(objDespawn);
+			PathologicalGames.PoolManager.Pools["Pools"].Despawn(objDespawn);
 	}
 
 	private IEnumerator Despawn_EffectAnCoin(Transform objDespawn){
 			yield return new WaitForSeconds(1f);
-			PathologicalGames.Pool pool = PathologicalGames.PoolManager.Pools["Pools"];
-			pool.Despawn(objDespawn);
+			PathologicalGames.PoolManager.Pools["Pools"].Despawn(objDespawn);
 	}
 	#endregion
 
