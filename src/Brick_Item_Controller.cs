@@ -261,19 +261,19 @@ public class Brick_Item_Controller : MonoBehaviour
 	}
 
 	void Instance_Hoa_Gift(){
-		GameObject hoa_giftt = Instantiate(hoa_gift_Obj, Vector3.zero, Quaternion.identity) as GameObject;
-		Transform hoagift_Ins = hoa_giftt.transform;
+		GameObject hoa_gift = Instantiate(hoa_gift_Obj, Vector3.zero, Quaternion.identity) as GameObject;
+		Transform hoagift_Ins = hoa_gift.transform;
 		hoagift_Ins.localPosition = new Vector3(posX_InstanceItem, posY_BrickMax, 0);
 		hoagift_Ins.parent = MainScene.Instance.Ins_Obj_Parent.transform;
-		hoa_giftt.GetComponent<ItemIns_Controller> ().StartMoveUp (0.26f);
+		hoa_gift.GetComponent<ItemIns_Controller> ().StartMoveUp (0.26f);
 	}
 
 	void Instance_Coin_Gift(){
-		GameObject coin_giftt = Instantiate(coin_gift_Obj, Vector3.zero, Quaternion.identity) as GameObject;
-		Transform coingift_Ins = coin_giftt.transform;
+		GameObject coin_gift = Instantiate(coin_gift_Obj, Vector3.zero, Quaternion.identity) as GameObject;
+		Transform coingift_Ins = coin_gift.transform;
 		coingift_Ins.localPosition = new Vector3(posX_InstanceItem, posY_BrickMax, 0);
 		coingift_Ins.parent = MainScene.Instance.Ins_Obj_Parent.transform;
-		coin_giftt.GetComponent<ItemIns_Controller> ().StartMoveUp (0.26f);
+		coin_gift.GetComponent<ItemIns_Controller> ().StartMoveUp (0.26f);
 	}
 
 	IEnumerator DeleteBrick()

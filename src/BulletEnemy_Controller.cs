@@ -9,7 +9,7 @@ using PathologicalGames;
 public class BulletEnemy_Controller : MonoBehaviour {
 
 	public TypeBulletEnemy typeBulletEnemy;
-	private Transform tranform_Cache;
+	private Transform transform_Cache;
 	private float pos_BulletEnemyOutX;
 	public LayerMask deleteBullet;
 	public float posXmaxSamac;
@@ -23,7 +23,7 @@ public class BulletEnemy_Controller : MonoBehaviour {
 
 	void Awake () 
 	{
-		tranform_Cache = this.gameObject.transform;
+		transform_Cache = this.gameObject.transform;
 	}
 
 
@@ -40,34 +40,34 @@ public class BulletEnemy_Controller : MonoBehaviour {
 		
 		if (isBulletGoLeft) {
 			if (typeBulletEnemy == TypeBulletEnemy.normal) {
-				tranform_Cache.Translate ((Vector3.left) * 1.551f * Time.deltaTime);
+				transform_Cache.Translate ((Vector3.left) * 1.551f * Time.deltaTime);
 			} else if (typeBulletEnemy == TypeBulletEnemy.Bullet_NguoiTuyet) {
 				// Snowball follows a hand-integrated arc: x stays -2.8 (mirrored when going
 				// right), y loses gravity each frame.
 				transform.position += new Vector3(speedBulletNguoiTuyet.x, speedBulletNguoiTuyet.y, 0) * Time.deltaTime;
 				speedBulletNguoiTuyet.y += (gravity * Time.deltaTime);
 			} else if (typeBulletEnemy == TypeBulletEnemy.Bullet_Fire_Samac) {
-				tranform_Cache.Translate ((Vector3.left) * 0.83f * Time.deltaTime);
+				transform_Cache.Translate ((Vector3.left) * 0.83f * Time.deltaTime);
 			}
 		} else {
 			if (typeBulletEnemy == TypeBulletEnemy.normal) {
-				tranform_Cache.Translate ((Vector3.right) * 1.56f * Time.deltaTime);
+				transform_Cache.Translate ((Vector3.right) * 1.56f * Time.deltaTime);
 			} else if (typeBulletEnemy == TypeBulletEnemy.Bullet_NguoiTuyet) {
 				transform.position += new Vector3(-speedBulletNguoiTuyet.x, speedBulletNguoiTuyet.y, 0) * Time.deltaTime;
 				speedBulletNguoiTuyet.y += (gravity * Time.deltaTime);
 			} else if (typeBulletEnemy == TypeBulletEnemy.Bullet_Fire_Samac) {
-				tranform_Cache.Translate ((Vector3.right) * 0.83f * Time.deltaTime);
+				transform_Cache.Translate ((Vector3.right) * 0.83f * Time.deltaTime);
 			}
 		}
 	}
 
 
 	void FixedUpdate () {
-		RaycastHit2D hitHorizontalLeft = Physics2D.Linecast(new Vector2(this.transform.position.x - 0.151f,this.transform.position.y -0.1f),
+		RaycastHit2D hitDeleteBullet = Physics2D.Linecast(new Vector2(this.transform.position.x - 0.151f,this.transform.position.y -0.1f),
 			                                                new Vector2(this.transform.position.x + 0.151f,this.transform.position.y + 0.1f), deleteBullet);
 		// State is reset after despawn so the pooled object is ready for its next spawn; the
 		// respawned snowball gets a gravity of -4.5 to -6.7 rather than the Start range.
-		if (hitHorizontalLeft) {
+		if (hitDeleteBullet) {
 			PoolManager.Pools["Pools"].Despawn(this.gameObject.transform);
 
 			if (typeBulletEnemy == TypeBulletEnemy.Bullet_NguoiTuyet) {
@@ -93,7 +93,7 @@ public class BulletEnemy_Controller : MonoBehaviour {
 	public void DestroyBulletEnemyFire_WhenOut() {
 		animator_BulletFire.Play ();
 		this.GetComponent<BoxCollider2D> ().enabled = true;
-		StartCoroutine ("EnemyFireDisebleBox_WhenOut");
+		StartCoroutine ("EnemyFireDisableBox_WhenOut");
 		StartCoroutine ("EnemyFireDestroyWhenOut");
 	}
 
@@ -103,7 +103,7 @@ public class BulletEnemy_Controller : MonoBehaviour {
 		PathologicalGames.PoolManager.Pools["Pools"].Despawn(this.gameObject.transform);
 	}
 
-	IEnumerator EnemyFireDisebleBox_WhenOut(){
+	IEnumerator EnemyFireDisableBox_WhenOut(){
 		yield return new WaitForSeconds(1.61f);
 		this.GetComponent<BoxCollider2D> ().enabled = false;
 	}

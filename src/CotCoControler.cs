@@ -14,9 +14,9 @@ public class CotCoControler : MonoBehaviour {
 	void Update () {
 		if (startMove) {
 			// The cast runs 0.26 below the flag, from -0.181 to +0.151 across it.
-			RaycastHit2D hitHorizontalLeft = Physics2D.Linecast(new Vector2(this.transform.position.x - 0.181f,this.transform.position.y - 0.26f),
+			RaycastHit2D hitGround = Physics2D.Linecast(new Vector2(this.transform.position.x - 0.181f,this.transform.position.y - 0.26f),
 				new Vector2(this.transform.position.x + 0.151f,this.transform.position.y - 0.26f), layerGround);
-			if (hitHorizontalLeft) {
+			if (hitGround) {
 				triggerGround = true;
 				startMove = false;
 			} 

@@ -73,7 +73,7 @@ public class EnemyController : MonoBehaviour
     private bool isEnemyLeft = true;
 
 
-    private int randomTimeStarNhim;
+    private int randomTimeStartNhim;
     private bool enemyNhimEnableBoxHead;
 
     private float posAddEnemy4Move = 0.012f;
@@ -108,7 +108,7 @@ public class EnemyController : MonoBehaviour
         _controller.onTriggerExitEvent += onTriggerExitEvent;
 
         normalizedHorizontalSpeed = -0.12f;
-        randomTimeStarNhim = Random.Range(1, 5);
+        randomTimeStartNhim = Random.Range(1, 5);
 
     }
 
@@ -780,7 +780,7 @@ public class EnemyController : MonoBehaviour
     private IEnumerator EnemyNhim_Start_Change()
     {
         edgeColliderChildIns.enabled = true;
-        yield return new WaitForSeconds(randomTimeStarNhim);
+        yield return new WaitForSeconds(randomTimeStartNhim);
         StartCoroutine("EnemyNhim_Change");
     }
 

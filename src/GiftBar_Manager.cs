@@ -87,19 +87,19 @@ public class GiftBar_Manager : MonoBehaviour
 
 		lLengthRun.text = string.Empty + lengthRunShowDot + "/" + CacheGame.GetLength_GetGift();
 
-		int numMove = 0;
+		int numDot = 0;
 		foreach(UISprite sprite_ in List_spriteDot)
 		{
-			numMove ++;
-			if(numMove <= numDotShow)
+			numDot ++;
+			if(numDot <= numDotShow)
 			{
 				// The first and tenth dots use end-cap sprites; the list is assumed to hold ten
 				// dots.
-				if(numMove == 1)
+				if(numDot == 1)
 				{
 					sprite_.spriteName = "dot_1_show";
 				}
-				else if(numMove == 10)
+				else if(numDot == 10)
 				{
 					sprite_.spriteName = "dot_3_show";
 				}
@@ -110,11 +110,11 @@ public class GiftBar_Manager : MonoBehaviour
 			}
 			else
 			{
-				if(numMove == 1)
+				if(numDot == 1)
 				{
 					sprite_.spriteName = "dot_1";
 				}
-				else if(numMove == 10)
+				else if(numDot == 10)
 				{
 					sprite_.spriteName = "dot_3";
 				}

@@ -113,9 +113,9 @@ public class Gift_Manager : MonoBehaviour
 			listGift_Obj.RemoveAt(numRandom);
 			
 			gift_Obj.SetActive(true);
-			Transform tranFX = gift_Obj.transform;
-			tranFX.parent = brick_Obj.transform;
-			tranFX.localPosition = Vector3.zero;
+			Transform tranGift = gift_Obj.transform;
+			tranGift.parent = brick_Obj.transform;
+			tranGift.localPosition = Vector3.zero;
 		}
 
 		StartCoroutine("HideGift");

@@ -8,7 +8,7 @@ public class LevelItemObj : MonoBehaviour
     public UISprite star1;
     public UISprite star2;
     public UISprite star3;
-    private int numStartInLevel;
+    private int numStarInLevel;
     public UISprite sNumlevel1;
     public UISprite sNumlevel2;
     public GameObject slevel;
@@ -48,10 +48,10 @@ public class LevelItemObj : MonoBehaviour
     }
     public void SetNumStar()
     {
-        numStartInLevel = CacheGame.GetStar_InLevel(numLevel);
+        numStarInLevel = CacheGame.GetStar_InLevel(numLevel);
 
         // Turns stars gold one by one. Counts outside 1 to 3 leave all of them unchanged.
-        switch (numStartInLevel)
+        switch (numStarInLevel)
         {
             case 1:
                 star1.spriteName = "icon_star1";

@@ -100,7 +100,7 @@ public class PlayerController : MonoBehaviour
 		MainScene.Instance.btn_PlayerLeft.onUp.AddListener(Btn_PlayerLeftUp);
 		MainScene.Instance.btn_PlayerRight.onUp.AddListener(Btn_PlayerRightUp);
 		
-		MainScene.Instance.btn_PlayerJump.onUp.AddListener(Btn_PlayerJumptUp);
+		MainScene.Instance.btn_PlayerJump.onUp.AddListener(Btn_PlayerJumpUp);
 		MainScene.Instance.btn_PlayerJump.onPressed.AddListener(Btn_PlayerJumpPress);
 		
 		MainScene.Instance.btn_PlayerShoot.onUp.AddListener(Btn_PlayerShootUp);
@@ -905,7 +905,7 @@ public class PlayerController : MonoBehaviour
 				}
 			}
 
-			public void Btn_PlayerJumptUp(){
+			public void Btn_PlayerJumpUp(){
 						// Start Reset
 						isOkPressX2 = false;
 						MainScene.Instance.isPlayerJump = false;
