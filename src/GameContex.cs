@@ -20,7 +20,7 @@ public class GameContex {
 	public static bool isShield = false;
 	public static bool isClickBtnFromMain = false;
 
-	public static bool admodShowReadyScene = true;
+	public static bool admobShowReadyScene = true;
 	public static bool requestVideoAds;
 
 }

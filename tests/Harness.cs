@@ -26,7 +26,7 @@ public abstract class Harness : IDisposable
 		GameContex.isSupperMario = false;
 		GameContex.isShield = false;
 		GameContex.isClickBtnFromMain = false;
-		GameContex.admodShowReadyScene = true;
+		GameContex.admobShowReadyScene = true;
 		GameContex.requestVideoAds = false;
 		UnityIAPManager.answerPaid = false;
 		UnityEngine.Random.InitState(7);
